@@ -1,0 +1,3 @@
+using System.Web.UI;
+
+[assembly: WebResource("ZendeRio.Web.UI.Script.js", "text/javascript")]
