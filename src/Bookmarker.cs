@@ -111,6 +111,7 @@ namespace ZendeRio.Web.UI
                 webControl.Attributes.Add("name", this.ClientID);
                 webControl.Attributes.Add("b", i.ToString(Culture));
                 webControl.Attributes.Add("onclick", string.Format(Culture, "Bookmark.Click(this,'{0}');", HiddenFieldID));
+                webControl.EnableViewState = false;
                 AddItemToControl(control, webControl, i);
             }
             base.OnPreRender(e);
@@ -157,7 +158,7 @@ namespace ZendeRio.Web.UI
 
         protected virtual PlaceHolder InitializeItem(TemplateType type)
         {
-            PlaceHolder holder = new PlaceHolder();
+            PlaceHolder holder = new BookmarkPlaceHolder();
             if(Templates != null)
             {
                 ITemplate temp = null;
@@ -183,10 +184,11 @@ namespace ZendeRio.Web.UI
 
         private void AddItemToControl(Control parent, Control item, int index)
         {
+            int position = parent == this ? parent.Controls.IndexOf(Bookmarks) : parent.Controls.Count;
             if (item != null)
             {
                 if (parent == this)
-                    parent.Controls.AddAt(index, item);
+                    parent.Controls.AddAt(position, item);
                 else
                     parent.Controls.Add(item);
             }
@@ -195,26 +197,26 @@ namespace ZendeRio.Web.UI
             {
                 if (index == 0 || !Bookmarks.IsPreviousItemVisible(index))
                 {
-                    parent.Controls.AddAt(index, InitializeItem(TemplateType.HeaderTemplate));
+                    parent.Controls.AddAt(position, InitializeItem(TemplateType.HeaderTemplate));
                     if (Bookmarks.IsNextItemVisible(index))
-                        parent.Controls.AddAt(index + 1, InitializeItem(TemplateType.SeparatorTemplate));
+                        parent.Controls.AddAt(position + 2, InitializeItem(TemplateType.SeparatorTemplate));
                     else
-                        parent.Controls.AddAt(index + 1, InitializeItem(TemplateType.FooterTemplate));
+                        parent.Controls.AddAt(position + 2, InitializeItem(TemplateType.FooterTemplate));
                 }
                 else if (index + 1 == Items.Count || !Bookmarks.IsNextItemVisible(index))
-                    parent.Controls.AddAt(index + 1, InitializeItem(TemplateType.FooterTemplate));
+                    parent.Controls.AddAt(position + 1, InitializeItem(TemplateType.FooterTemplate));
                 else
-                    parent.Controls.AddAt(index + 1, InitializeItem(TemplateType.SeparatorTemplate));
+                    parent.Controls.AddAt(position + 1, InitializeItem(TemplateType.SeparatorTemplate));
             }
             else
             {
                 if (index == 0 || !Bookmarks.IsPreviousItemVisible(index))
                 {
-                    parent.Controls.AddAt(index, InitializeItem(TemplateType.HeaderTemplate));
+                    parent.Controls.AddAt(position, InitializeItem(TemplateType.HeaderTemplate));
                     if (Bookmarks.IsNextItemVisible(index))
                         parent.Controls.Add(InitializeItem(TemplateType.SeparatorTemplate));
                     else
-                        parent.Controls.AddAt(index + 1, InitializeItem(TemplateType.FooterTemplate));
+                        parent.Controls.Add(InitializeItem(TemplateType.FooterTemplate));
                 }
                 else if (index + 1 == Items.Count || !Bookmarks.IsNextItemVisible(index))
                     parent.Controls.Add(InitializeItem(TemplateType.FooterTemplate));

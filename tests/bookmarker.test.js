@@ -61,3 +61,51 @@ test('a wrong selection throws its own exception and message', async () =>
         assert.ok(html.includes(message), html);
     }
 });
+
+// a title as "tag text class/toggledClass", a panel as "id display", a template by its text
+function part(element)
+{
+    if (element.hasAttribute('b'))
+        return `${element.tagName} ${element.textContent} ${element.className}/${element.getAttribute('toggledClass')}`;
+    return element.tagName == 'DIV' ? `${element.id} ${element.style.display}` : element.textContent;
+}
+
+const strip = ['header', 'SPAN A off/on', '|', 'SPAN B on/off', '|', 'A C off/on', '|', 'SPAN D off/on', 'footer'];
+const panels = ['TabsC0 none', 'TabsC1 ', 'TabsC3 none', 'TabsC4 none'];
+
+test('the strip renders in item order with its templates, classes and only the selected panel', async () =>
+{
+    const doc = await page('Render.aspx');
+    assert.deepStrictEqual([...doc.getElementById('Tabs').children].map(part), [...strip, ...panels]);
+    const ids = [...doc.querySelectorAll('[id]')].map(e => e.id);
+    assert.deepStrictEqual(ids, [...new Set(ids)]);
+    assert.strictEqual(doc.getElementById('__BOOKMARKERTabs').value, '1');
+});
+
+test('AssociatedControlId places the strip after the content of that control, or names the missing one', async () =>
+{
+    const doc = await page('Render.aspx?assoc=Strip');
+    assert.deepStrictEqual([...doc.getElementById('Strip').children].map(part), ['own', ...strip]);
+    assert.deepStrictEqual([...doc.getElementById('Tabs').children].map(part), panels);
+    const { status, html } = await load('Render.aspx?assoc=Nothing');
+    assert.strictEqual(status, 500);
+    assert.ok(html.includes('ArgumentException]: Элемент управления &#39;Nothing&#39; не найден на странице.'), html);
+});
+
+test('a postback keeps the tab chosen in the hidden field', async () =>
+{
+    // posts the form of doc with the hidden field set to index, and checks the selected tab
+    async function post(doc, index, selected)
+    {
+        const form = new URLSearchParams(new doc.defaultView.FormData(doc.forms[0]));
+        form.set('__BOOKMARKERTabs', index);
+        form.set('Post', 'Post');
+        const next = await page('Default.aspx', { method: 'POST', body: form });
+        const title = next.querySelector(`[name="Tabs"][b="${selected}"]`);
+        assert.deepStrictEqual([shown(next), title.className, title.getAttribute('toggledClass')],
+            [['TabsC' + selected], 'active', 'inactive'], index);
+        return next;
+    }
+    await post(await post(await page(''), 2, 2), 0, 0);
+    await post(await page(''), 'x', 1);
+});
