@@ -41,7 +41,7 @@ namespace ZendeRio.Web.UI
 
         protected override void OnPreRender(EventArgs e)
         {
-            if (_cachedSelectedIndex != -1)
+            if (_cachedSelectedIndex != -1 || _selectedIndex == -1)
             {
                 if (Page.IsPostBack && !string.IsNullOrEmpty(Page.Request.Form[HiddenFieldID]))
                 {

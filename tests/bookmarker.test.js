@@ -108,4 +108,9 @@ test('a postback keeps the tab chosen in the hidden field', async () =>
     }
     await post(await post(await page(''), 2, 2), 0, 0);
     await post(await page(''), 'x', 1);
+    // with no tab selected before the items existed
+    const doc = await page('Render.aspx?index=-1');
+    const form = new URLSearchParams(new doc.defaultView.FormData(doc.forms[0]));
+    form.set('__BOOKMARKERTabs', 3);
+    assert.deepStrictEqual(shown(await page('Render.aspx?index=-1', { method: 'POST', body: form })), ['TabsC3']);
 });

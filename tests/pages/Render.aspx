@@ -1,9 +1,11 @@
 <%@ Page Language="C#" %>
 <script runat="server">
-    // ?assoc= задаёт AssociatedControlId
+    // ?assoc= задаёт AssociatedControlId, ?index= задаёт SelectedIndex после заполнения закладок
     protected void Page_Init(object sender, EventArgs e)
     {
         Tabs.AssociatedControlId = Request.QueryString["assoc"];
+        if (Request.QueryString["index"] != null)
+            Tabs.SelectedIndex = int.Parse(Request.QueryString["index"]);
         Tabs.Templates = new ZendeRio.Web.UI.BookmarkerTemplates();
         Tabs.Templates.HeaderTemplate = new CompiledTemplateBuilder(c => c.Controls.Add(new LiteralControl("<i>header</i>")));
         Tabs.Templates.SeparatorTemplate = new CompiledTemplateBuilder(c => c.Controls.Add(new Label { ID = "sep", Text = "|" }));
