@@ -33,9 +33,9 @@ namespace ZendeRio.Web.UI
         {
             this.Controls.Add(this.Bookmarks);
             base.OnInit(e);
-            if (!base.Page.ClientScript.IsClientScriptIncludeRegistered(typeof(Bookmarker), "__BOOKMARKER"))
+            if (!base.Page.ClientScript.IsClientScriptIncludeRegistered(typeof(Bookmarker), BookmarkerName))
             {
-                base.Page.ClientScript.RegisterClientScriptInclude(typeof(Bookmarker), "__BOOKMARKER", base.Page.ClientScript.GetWebResourceUrl(this.GetType(), "ZendeRio.Web.UI.Script.js"));
+                base.Page.ClientScript.RegisterClientScriptInclude(typeof(Bookmarker), BookmarkerName, base.Page.ClientScript.GetWebResourceUrl(this.GetType(), "ZendeRio.Web.UI.Script.js"));
             }
         }
 
