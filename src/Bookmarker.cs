@@ -161,21 +161,21 @@ namespace ZendeRio.Web.UI
             PlaceHolder holder = new BookmarkPlaceHolder();
             if(Templates != null)
             {
-                ITemplate temp = null;
+                ITemplate template = null;
                 switch(type)
                 {
                     case TemplateType.FooterTemplate:
-                        temp = Templates.FooterTempalte;
+                        template = Templates.FooterTempalte;
                         break;
                     case TemplateType.HeaderTemplate:
-                        temp = Templates.HeaderTemplate;
+                        template = Templates.HeaderTemplate;
                         break;
                     case TemplateType.SeparatorTemplate:
-                        temp = Templates.SeparatorTemplate;
+                        template = Templates.SeparatorTemplate;
                         break;
                 }
-                if (temp != null)
-                    temp.InstantiateIn(holder);
+                if (template != null)
+                    template.InstantiateIn(holder);
                 else
                     holder.Visible = false;
             }
@@ -333,9 +333,9 @@ namespace ZendeRio.Web.UI
                         }
                         if (parent != null)
                         {
-                            foreach (System.Web.UI.Control control2 in parent.Controls)
+                            foreach (System.Web.UI.Control child in parent.Controls)
                             {
-                                this._associatedControl = control2.FindControl(AssociatedControlId);
+                                this._associatedControl = child.FindControl(AssociatedControlId);
                                 if (_associatedControl != null)
                                     break;
                             }
@@ -388,14 +388,14 @@ namespace ZendeRio.Web.UI
                 {
                     throw new ArgumentOutOfRangeException("value", Resources.errActiveViewIndex_OutOfRange);
                 }
-                int num = _selectedIndex;
+                int previousIndex = _selectedIndex;
                 _selectedIndex = value;
                 _cachedSelectedIndex = -1;
-                if (num != value)
+                if (previousIndex != value)
                 {
-                    if ((num != -1) && (Items.Count > num))
+                    if ((previousIndex != -1) && (Items.Count > previousIndex))
                     {
-                        Items[num].Active = false;
+                        Items[previousIndex].Active = false;
                     }
                     if ((Items.Count > 0) && (value != -1))
                     {
